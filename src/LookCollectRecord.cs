@@ -1,6 +1,5 @@
-using Valnorio.Common.OtherTools;
-using Valnorio.Common.OtherTools.OtherModel;
-using Valnorio.Common.OtherTools.Toast;
+using Hyg.Common.OtherTools;
+using Hyg.Common.OtherTools.Toast;
 using SimpleRobot.Model;
 using SimpleRobot.Model.ApiDataModel;
 using System;

@@ -1,4 +1,4 @@
-using Valnorio.Common.OtherTools;
+using Hyg.Common.OtherTools;
 using Newtonsoft.Json;
 using SimpleRobot.Model;
 using SimpleRobot.Model.ApiDataModel;
@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using WebSocketSharp;
-using Valnorio.Common.OtherTools.Toast;
+using Hyg.Common.OtherTools.Toast;
 
 namespace SimpleRobot
 {

@@ -1,7 +1,6 @@
 namespace SimpleRobot.Model {
     using StringTable = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
     using Hyg.Common;
-    using SimpleRobot.Model.Enum;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -3,7 +3,6 @@ using Hyg.Common.OtherTools;
 using Newtonsoft.Json;
 using SimpleRobot.Model;
 using SimpleRobot.Model.ApiDataModel;
-using SimpleRobot.RobotLogHelper;
 using System;
 using System.Threading;
 using WebSocketSharp;
