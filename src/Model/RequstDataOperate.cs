@@ -30,27 +30,27 @@ namespace SimpleRobot.Model
 
         static RequstDataOperate()
         {
-            host = "";
+            host = CommonCache.OperateUrl;
             InitApiUrl();
         }
 
         private static void InitApiUrl()
         {
-            api_url_user_login = host + "";
-            api_url_submit_log = host + "";
-            api_url_update_quninfo = host + "";
-            api_url_get_personinfo = host + "";
-            api_url_socket_binduser = host + "";
-            api_url_get_good_id = host + "";
-            api_url_get_good_info = host + "";
-            api_url_get_keywordInfo = host + "";
-            api_user_loginout = host + "";
-            api_url_get_col_group_list = host + "";
-            api_url_get_collect_log = host + "";
-            api_url_get_send_qun_by_collect_qun_id = host + "";
-            api_url_get_collect_send_relation = host + "";
-            api_url_edit_send_qun = host + "";
-            api_url_submit_qun_statistic = host + "";
+            api_url_user_login = host + "/robot/user/login";
+            api_url_submit_log = host + "/robot/log/submit";
+            api_url_update_quninfo = host + "/robot/group/update";
+            api_url_get_personinfo = host + "/robot/user/info";
+            api_url_socket_binduser = host + "/robot/socket/bind";
+            api_url_get_good_id = host + "/robot/good/parse";
+            api_url_get_good_info = host + "/robot/good/convert";
+            api_url_get_keywordInfo = host + "/robot/good/keyword";
+            api_user_loginout = host + "/robot/user/logout";
+            api_url_get_col_group_list = host + "/robot/collect/group_list";
+            api_url_get_collect_log = host + "/robot/collect/log";
+            api_url_get_send_qun_by_collect_qun_id = host + "/robot/collect/send_group";
+            api_url_get_collect_send_relation = host + "/robot/collect/relation";
+            api_url_edit_send_qun = host + "/robot/collect/edit_send_group";
+            api_url_submit_qun_statistic = host + "/robot/statistic/submit";
         }
 
         public static bool UserLogin(string username, string password)
@@ -58,24 +58,24 @@ namespace SimpleRobot.Model
             bool isSuccess = false;
             try
             {
-                string authContent = AjaxRequest.HttpPost("", string.Format("", CommonCache.softInfoEntity.xid), null, "", "");
+                string authContent = AjaxRequest.HttpPost(CommonCache.OperateUrl + "/api/soft/auth", string.Format("xid={0}", CommonCache.softInfoEntity.xid), null, "", "");
                 AuthCommonResponse authResponse = JsonConvert.DeserializeObject<AuthCommonResponse>(authContent);
                 if (authResponse.code != 1)
                 {
                     MessageBoxExtend.ErrorMessage(authResponse.msg);
                     return isSuccess;
                 }
-                if (authResponse.data.Keys.Contains(""))
+                if (authResponse.data.Keys.Contains("api_host"))
                 {
-                    host = authResponse.data[""] + "";
+                    host = authResponse.data["api_host"] + "";
                     InitApiUrl();
                 }
                 else
                 {
-                    MessageBoxExtend.ErrorMessage("");
+                    MessageBoxExtend.ErrorMessage("获取接口地址失败");
                     return isSuccess;
                 }
-                CommonResponse loginResponse = AjaxRequest_Robot.HttpPost(api_url_user_login, string.Format("", username, password), true, null, "");
+                CommonResponse loginResponse = AjaxRequest_Robot.HttpPost(api_url_user_login, string.Format("username={0}&password={1}", username, password), true, null, "");
                 if (loginResponse.code != 1)
                 {
                     MessageBoxExtend.ErrorMessage(loginResponse.msg);
@@ -88,8 +88,8 @@ namespace SimpleRobot.Model
                         isSuccess = true;
                         CommonCache.userInfo = loginInfo;
                         CommonCache.IsLogin = true;
-                        IniHelper.WriteIniKey("", "", username);
-                        IniHelper.WriteIniKey("", "", password);
+                        IniHelper.WriteIniKey(SoftBasicInfo.configFile, "UserName", username);
+                        IniHelper.WriteIniKey(SoftBasicInfo.configFile, "Password", password);
                     }
                 }
             }
@@ -104,7 +104,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_socket_binduser, string.Format("", client_id, CommonCache.userInfo.id), true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_socket_binduser, string.Format("client_id={0}&user_id={1}", client_id, CommonCache.userInfo.id), true, null, "");
                 if (response.code != 1)
                 {
                     throw new Exception(response.msg);
@@ -120,7 +120,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_update_quninfo, "" + DataConvertHelper.ToUrlEncode(jsonData, false), true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_update_quninfo, "group_data=" + DataConvertHelper.ToUrlEncode(jsonData, false), true, null, "");
                 if (response.code == 1)
                 {
                     CommonCache.IsEdit = false;
@@ -165,7 +165,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                AjaxRequest_Robot.HttpPost(api_url_submit_log, string.Format("",
+                AjaxRequest_Robot.HttpPost(api_url_submit_log, string.Format("version={0}&level={1}&os={2}&log_info={3}&type={4}",
                     CommonCache.version.version,
                     level,
                     CommonCache.deviceInfo == null ? "" : CommonCache.deviceInfo.Win32_OperatingSystem,
@@ -182,15 +182,15 @@ namespace SimpleRobot.Model
             bool isSuccess = false;
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_good_id, string.Format("", (int)plaformType, content, ispwd ? 1 : 0), true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_good_id, string.Format("plaform_type={0}&content={1}&is_pwd={2}", (int)plaformType, content, ispwd ? 1 : 0), true, null, "");
                 if (response.code != 1)
                 {
                     throw new Exception("" + response.msg);
                 }
                 Dictionary<string, string> data = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.data.ToString());
-                if (data.ContainsKey(""))
+                if (data.ContainsKey("item_id"))
                 {
-                    itemid = data[""];
+                    itemid = data["item_id"];
                     isSuccess = true;
                 }
             }
@@ -206,7 +206,7 @@ namespace SimpleRobot.Model
             CommonResponse response = null;
             try
             {
-                response = AjaxRequest_Robot.HttpPost(api_url_get_keywordInfo, string.Format("", keyword), true, null, "");
+                response = AjaxRequest_Robot.HttpPost(api_url_get_keywordInfo, string.Format("keyword={0}", keyword), true, null, "");
             }
             catch (Exception ex)
             {
@@ -220,7 +220,7 @@ namespace SimpleRobot.Model
             CommonResponse response = null;
             try
             {
-                response = AjaxRequest_Robot.HttpPost(api_url_get_good_info, string.Format("", (int)plaformType, keyword), true, null, "");
+                response = AjaxRequest_Robot.HttpPost(api_url_get_good_info, string.Format("plaform_type={0}&item_id={1}", (int)plaformType, keyword), true, null, "");
             }
             catch (Exception ex)
             {
@@ -311,7 +311,7 @@ namespace SimpleRobot.Model
             List<CollectGoodsDetailEntity> goodsList = null;
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_collect_log, "" + group_id + "" + pageno + "" + page_size + "" + type, true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_collect_log, "group_id=" + group_id + "&pageno=" + pageno + "&page_size=" + page_size + "&type=" + type, true, null, "");
                 if (response.code == 1)
                 {
                     CollectGoodsList goodsData = DataConvertHelper.ToJsonObject<CollectGoodsList>(response.data.ToString());
@@ -333,7 +333,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                AjaxRequest_Robot.HttpPost(api_url_get_send_qun_by_collect_qun_id, "" + CollectQunID + "", true, null, "");
+                AjaxRequest_Robot.HttpPost(api_url_get_send_qun_by_collect_qun_id, "collect_group_id=" + CollectQunID + "", true, null, "");
             }
             catch (Exception ex)
             {
@@ -352,7 +352,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_collect_send_relation, "" + current_wxid + "" + pageNo + "" + pageSize, true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_collect_send_relation, "wxid=" + current_wxid + "&pageno=" + pageNo + "&page_size=" + pageSize, true, null, "");
                 if (response.code == 1)
                 {
                     Collect_SendRelationData relationData = DataConvertHelper.ToJsonObject<Collect_SendRelationData>(response.data.ToString());
@@ -379,7 +379,7 @@ namespace SimpleRobot.Model
             try
             {
                 CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_edit_send_qun,
-                    "" + current_wxid + "" + collectQunID + "" + col_type + "" + sendQunID + "" + number + "" + (isRemove ? "" : ""),
+                    "wxid=" + current_wxid + "&col_group_id=" + collectQunID + "&col_type=" + col_type + "&group_id=" + sendQunID + "&number=" + number + "&action=" + (isRemove ? "remove" : "add"),
                     true, null, "");
                 if (response.code != 1)
                 {
@@ -428,7 +428,7 @@ namespace SimpleRobot.Model
                 }
                 if (ownQunCount > 0 || ownMemberCount > 0 || officialQunCount > 0 || officialMemberCount > 0)
                 {
-                    AjaxRequest_Robot.HttpPost(api_url_submit_qun_statistic, string.Format("", ownQunCount, ownMemberCount, officialQunCount, officialMemberCount), true, null, "");
+                    AjaxRequest_Robot.HttpPost(api_url_submit_qun_statistic, string.Format("own_group_count={0}&own_member_count={1}&official_group_count={2}&official_member_count={3}", ownQunCount, ownMemberCount, officialQunCount, officialMemberCount), true, null, "");
                 }
             }
             catch (Exception ex)

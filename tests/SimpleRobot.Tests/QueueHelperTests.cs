@@ -65,5 +65,41 @@ namespace SimpleRobot.Tests
 
             Assert.Empty(SendLog());
         }
+   
+        [Fact]
+        public void ConvertLinkBySendOrder_SwapsTaoBaoPwd_OrAddsTheLinkLine()
+        {
+            TestService.Login();
+            var taobao = new Robot_MessageContent_QunFa_Entity { ItemID = "612345678901", TextContent = "保温杯 ￥Old1￥", OldPwd = "￥Old1￥", PwdConvert = 1 };
+            var jd = new Robot_MessageContent_QunFa_Entity { ItemID = "100012345678", TextContent = "耳机 ￥Old2￥", OldPwd = "￥Old2￥", PwdConvert = 1 };
+
+            Assert.True(QueueHelper.ConvertLinkBySendOrder(1, PlaformType.TaoBao, "10001@chatroom", taobao));
+            Assert.True(QueueHelper.ConvertLinkBySendOrder(1, PlaformType.Jd, "10001@chatroom", jd));
+
+            Assert.Equal(new[] { "1\t10001@chatroom\ttext\t保温杯 ￥Tb8kQ2aZ￥", "1\t10001@chatroom\ttext\t耳机 \\r\\n物品购买链接：https://u.jd.example/100012345678" }, SendLog());
+        }
+
+        [Fact]
+        public void ConvertLinkBySendOrder_New_ConvertsByIdPwdAndLinkMode()
+        {
+            TestService.Login();
+            CollectMessageEntity Message(CollectGoodMode mode, string text, string pwd = null, string url = null)
+            {
+                var message = new CollectMessageEntity { PlaformType = CollectPlaformType.PDD, InitMessageContent = text };
+                message.CollectGoodList.Add(new CollectGoodEntity { ItemID = "987654321", GoodModel = mode, CollectGoodPwd = pwd, CollectGoodUrl = url });
+                return message;
+            }
+
+            QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_ID, "小号杯"));
+            QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_Pwd, "口令 P0 下单", pwd: "P0"));
+            QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_Link, "链接 http://old 下单", url: "http://old"));
+
+            Assert.Equal(new[]
+            {
+                "小号杯\\r\\n物品购买链接：https://p.pdd.example/987654321",
+                "口令 https://p.pdd.example/s/Pd2Vn 下单",
+                "链接 https://p.pdd.example/987654321 下单"
+            }, SendLog().Select(t => t.Split('\t')[3]));
+        }
     }
 }
