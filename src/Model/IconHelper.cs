@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net;
 
 namespace SimpleRobot.Model
@@ -20,11 +21,11 @@ namespace SimpleRobot.Model
             {
                 // This follows the process working directory, not the executable's folder, so a
                 // different working directory uses a different cache.
-                string localPath = Directory.GetCurrentDirectory() + "\\logo";
+                string localPath = Path.Combine(Directory.GetCurrentDirectory(), "logo");
                 if (!Directory.Exists(localPath))
                     Directory.CreateDirectory(localPath);
-                string localIconPath = localPath + "\\logo.ico";
-                string localImagePath = localPath + "\\logo.png";
+                string localIconPath = Path.Combine(localPath, "logo.ico");
+                string localImagePath = Path.Combine(localPath, "logo.png");
                 if (File.Exists(localIconPath) && File.Exists(localImagePath))
                 { 
                     icon = new Icon(localIconPath);
@@ -163,8 +164,6 @@ namespace SimpleRobot.Model
         }
         private static IconInfo creatIconInfo(Image pic, Rectangle rect)
         {
-            // The rect argument is replaced here, so the icon always keeps the picture's own size.
-            rect = new Rectangle(0, 0, pic.Width, pic.Height);
             Bitmap outImage = new Bitmap(rect.Width, rect.Height);
             Graphics g = Graphics.FromImage(outImage);
             g.DrawImage(
@@ -194,6 +193,9 @@ namespace SimpleRobot.Model
             iconInfo.ImageData[10] = height[2];
             iconInfo.ImageData[11] = height[3];
 
+            // The mask rows follow the colour rows: one bit a pixel, each row padded to 4 bytes,
+            // all zero so that every pixel is drawn.
+            iconInfo.ImageData = iconInfo.ImageData.Concat(new byte[(rect.Width + 31) / 32 * 4 * rect.Height]).ToArray();
             //计算新的图标数据的大小
             iconInfo.ImageSize = (uint)iconInfo.ImageData.Length;
             //计算新的图标数据的偏移量
