@@ -1,7 +1,9 @@
 // Stand-in for the toast messages of the maker's shared library Hyg.Common (not served by any registry):
 // the text goes to the log and to a small window that closes itself, so the caller is never blocked.
 using Hyg.Common.OtherTools;
+using System;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -24,27 +26,47 @@ namespace Hyg.Common.OtherTools.Toast
             Show("错误", text, Color.Firebrick);
         }
 
+        private static readonly object locker = new object();
+
+        /// <summary>
+        /// Shown on the UI thread of an open window; with none, on a thread of its own, one at a
+        /// time, since the text drawing under Mono must not run on two threads at once.
+        /// </summary>
         private static void Show(string title, string text, Color color)
         {
             LogHelper.WriteLog(title, text);
+            Form owner = Application.OpenForms.Cast<Form>().FirstOrDefault(t => t.Name != "toast" && t.IsHandleCreated);
+            if (owner != null)
+            {
+                owner.BeginInvoke(new Action(() => CreateToast(title, text, color).Show()));
+                return;
+            }
             Thread thread = new Thread(() =>
             {
-                try
+                lock (locker)
                 {
-                Form toast = new Form { Text = title, Size = new Size(300, 120), StartPosition = FormStartPosition.CenterScreen, TopMost = true, ShowInTaskbar = false };
-                toast.Controls.Add(new Label { Text = text, ForeColor = color, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 2500 };
-                timer.Tick += (sender, e) => toast.Close();
-                timer.Start();
-                Application.Run(toast);
-                }
-                catch (System.Exception ex)
-                {
-                    LogHelper.WriteException("toast", ex);
+                    try
+                    {
+                        Application.Run(CreateToast(title, text, color));
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.WriteException("toast", ex);
+                    }
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
+        }
+
+        private static Form CreateToast(string title, string text, Color color)
+        {
+            Form toast = new Form { Name = "toast", Text = title, Size = new Size(300, 120), StartPosition = FormStartPosition.CenterScreen, TopMost = true, ShowInTaskbar = false };
+            toast.Controls.Add(new Label { Text = text, ForeColor = color, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 2000 };
+            timer.Tick += (sender, e) => { timer.Stop(); toast.Close(); };
+            timer.Start();
+            return toast;
         }
     }
 }

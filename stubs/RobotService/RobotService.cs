@@ -224,6 +224,7 @@ namespace RobotServiceStub
 
         private static void Reply(WebSocketSharp.Net.HttpListenerResponse response, byte[] bytes, string contentType)
         {
+            response.KeepAlive = false;
             response.ContentType = contentType;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
