@@ -78,7 +78,7 @@ namespace SimpleRobot
     new PointF(0f, 2f)
 };
             GraphicsPath path = new GraphicsPath();
-            path.AddLines(pointfArray);
+            path.AddPolygon(pointfArray);
             label.Region = new Region(path);
         }
 
@@ -87,9 +87,11 @@ namespace SimpleRobot
         {
             CollectGoodsDetailList = RequstDataOperate.GetCollectLog(pageNo, 30, collectQunEntity.group_id, collectQunEntity.isguanfang);
             LoadControl(CollectGoodsDetailList, true);
-            // LoadControl stacks items from the top down, so jumping to Maximum shows the bottom
-            // of the list first.
-            panel1.VerticalScroll.Value = panel1.VerticalScroll.Maximum;
+            // LoadControl stacks items from the top down, so jumping to the last value the bar can
+            // reach (Maximum less LargeChange, plus 1) shows the bottom of the list first.
+            panel1.VerticalScroll.Value = panel1.VerticalScroll.Maximum - panel1.VerticalScroll.LargeChange + 1;
+            // The wheel goes to the focused control under Mono, so the panel takes the focus.
+            panel1.Focus();
         }
 
         //点击查看视频
