@@ -96,7 +96,7 @@ namespace RobotServiceStub
                     server.WebSocketServices["/robot/socket"].Sessions.Broadcast(form["message"]);
                     return new { count = server.WebSocketServices["/robot/socket"].Sessions.Count };
             }
-            Check(token != null && sessions.ContainsKey(token), "请先登录");
+            Check(IsLoggedIn(token), "请先登录");
             JObject user = sessions[token];
             switch (path)
             {
