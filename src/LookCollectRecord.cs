@@ -52,10 +52,9 @@ namespace SimpleRobot
                 // Cleared before the request so a burst of wheel events fetches one page at a
                 // time; LoadControl is what sets it back to true.
                 loadFinsih = false;
-                // The first load asks for 30 rows, while later pages ask for 10 rows each,
-                // starting from page 2.
+                // Every page has the first load's 30 rows, starting from page 2.
                 pageNo++;
-                List<CollectGoodsDetailEntity> list = RequstDataOperate.GetCollectLog(pageNo, 10, collectQunEntity.group_id, collectQunEntity.isguanfang);
+                List<CollectGoodsDetailEntity> list = RequstDataOperate.GetCollectLog(pageNo, 30, collectQunEntity.group_id, collectQunEntity.isguanfang);
                 LoadControl(list, false);
             }
         }

@@ -49,9 +49,10 @@ namespace SimpleRobot.Tests
         public void GetCollectLog_PagesNewestFirst()
         {
             var first = RequstDataOperate.GetCollectLog(1, 30, "col_10001", 1);
-            var second = RequstDataOperate.GetCollectLog(4, 10, "col_10001", 1);
+            var second = RequstDataOperate.GetCollectLog(2, 30, "col_10001", 1);
 
             Assert.Equal(30, first.Count);
+            Assert.Equal(15, second.Count);
             Assert.Equal(first.OrderByDescending(t => t.createtime), first);
             Assert.True(first.Last().createtime > second.First().createtime);
             Assert.Contains(first, t => t.message_type == 2 && t.message_content.StartsWith(CommonCache.OperateUrl));
