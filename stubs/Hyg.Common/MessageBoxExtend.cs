@@ -38,7 +38,13 @@ namespace Hyg.Common.OtherTools.Toast
             Form owner = Application.OpenForms.Cast<Form>().FirstOrDefault(t => t.Name != "toast" && t.IsHandleCreated);
             if (owner != null)
             {
-                owner.BeginInvoke(new Action(() => CreateToast(title, text, color).Show()));
+                owner.BeginInvoke(new Action(() =>
+                {
+                    // Mono moves the focus to a shown window; it goes back where it was.
+                    Control focused = Form.ActiveForm?.ActiveControl;
+                    CreateToast(title, text, color).Show();
+                    focused?.Focus();
+                }));
                 return;
             }
             Thread thread = new Thread(() =>
@@ -64,7 +70,8 @@ namespace Hyg.Common.OtherTools.Toast
             Form toast = new Form { Name = "toast", Text = title, Size = new Size(300, 120), StartPosition = FormStartPosition.CenterScreen, TopMost = true, ShowInTaskbar = false };
             toast.Controls.Add(new Label { Text = text, ForeColor = color, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 2000 };
-            timer.Tick += (sender, e) => { timer.Stop(); toast.Close(); };
+            // Dispose, as Close is ignored under Mono while a modal dialog is open.
+            timer.Tick += (sender, e) => { timer.Dispose(); toast.Dispose(); };
             timer.Start();
             return toast;
         }
