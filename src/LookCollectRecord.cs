@@ -173,10 +173,11 @@ namespace SimpleRobot
                         {
                             panel1.VerticalScroll.Value = top - 50;
                         }
-                        loadFinsih = true;
                     }
                 }
             }
+            // Set back whatever the page held, so an empty or undrawn page does not stop the wheel.
+            loadFinsih = true;
         }
 
         //文字消息模板

@@ -4,7 +4,9 @@ using SimpleRobot.Model.ApiDataModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 
 namespace SimpleRobot.Tests
@@ -56,6 +58,33 @@ namespace SimpleRobot.Tests
             Assert.Equal(first.OrderByDescending(t => t.createtime), first);
             Assert.True(first.Last().createtime > second.First().createtime);
             Assert.Contains(first, t => t.message_type == 2 && t.message_content.StartsWith(CommonCache.OperateUrl));
+        }
+
+        [Fact]
+        public void LookCollectRecord_WheelAsksOlderPagesOf30_AlsoAfterAnEmptyPage()
+        {
+            // With no message loop the pictures' loads hold the service's connections, so each
+            // step first pumps the form's messages.
+            void Pump()
+            {
+                for (int i = 0; i < 25; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            }
+            using (var form = new LookCollectRecord(RequstDataOperate.GetCollectQun()[0]))
+            {
+                form.Show();
+                Panel panel = (Panel)form.Controls[0];
+                // The 45 records fill pages 1 and 2 of 30; page 3 is empty and page 4 is still asked.
+                for (int pageno = 2; pageno <= 4; pageno++)
+                {
+                    Pump();
+                    // A wheel-up under Mono scrolls one page first, so it ends 60 pixels from the top.
+                    panel.VerticalScroll.Value = panel.VerticalScroll.LargeChange + 60;
+                    typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120) });
+
+                    Assert.Equal(pageno.ToString(), TestService.LastReceived("/robot/collect/log", "pageno"));
+                    Assert.Equal("30", TestService.LastReceived("/robot/collect/log", "page_size"));
+                }
+            }
         }
 
         [Fact]
