@@ -121,13 +121,15 @@ namespace RobotServiceStub
                 case "/robot/collect/send_group":
                     return new { list = data["relations"].Where(t => (string)t["col_group_id"] == form["collect_group_id"]) };
                 case "/robot/good/parse":
-                    JToken product = Products(form["plaform_type"]).FirstOrDefault(t => form["content"].Contains((string)t[form["is_pwd"] == "1" ? "shop_short" : "item_id"]));
+                    string key = form["is_pwd"] == "1" ? "shop_short" : "item_id";
+                    JToken product = Products(form["plaform_type"]).FirstOrDefault(t => t[key] != null && form["content"].Contains((string)t[key]));
                     Check(product != null, "未识别到商品");
                     return new { item_id = product["item_id"] };
                 case "/robot/good/convert":
                     product = Products(form["plaform_type"]).FirstOrDefault(t => (string)t["item_id"] == form["item_id"]);
                     Check(product != null, "商品不存在");
-                    return new { event_code = 1, result = new { item_id = product["item_id"], item_url = product["item_url"], shop_short = product["shop_short"] } };
+                    // The product itself: a product with no short link has no shop_short.
+                    return new { event_code = 1, result = product };
                 case "/robot/good/keyword":
                     return new { list = data["products"].Where(t => ((string)t["title"]).Contains(form["keyword"])) };
                 case "/robot/group/update":

@@ -93,12 +93,17 @@ namespace SimpleRobot.Tests
             QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_ID, "小号杯"));
             QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_Pwd, "口令 P0 下单", pwd: "P0"));
             QueueHelper.ConvertLinkBySendOrder_New(1, PlaformType.Pdd, "10003@chatroom", Message(CollectGoodMode.Mode_Link, "链接 http://old 下单", url: "http://old"));
+            // A product with no short link: the pwd is taken out and the link line added.
+            var noShort = new CollectMessageEntity { PlaformType = CollectPlaformType.JD, InitMessageContent = "口令 J0 下单" };
+            noShort.CollectGoodList.Add(new CollectGoodEntity { ItemID = "100087654321", GoodModel = CollectGoodMode.Mode_Pwd, CollectGoodPwd = "J0" });
+            QueueHelper.ExcuteSendMessage_New(noShort, new List<string> { "10003@chatroom" });
 
             Assert.Equal(new[]
             {
                 "小号杯\\r\\n物品购买链接：https://p.pdd.example/987654321",
                 "口令 https://p.pdd.example/s/Pd2Vn 下单",
-                "链接 https://p.pdd.example/987654321 下单"
+                "链接 https://p.pdd.example/987654321 下单",
+                "口令  下单\\r\\n物品购买链接：https://u.jd.example/100087654321"
             }, SendLog().Select(t => t.Split('\t')[3]));
         }
     }

@@ -284,11 +284,13 @@ namespace SimpleRobot.Model.ApiDataModel
                                     sendmsg = sendmsg + "\r\n物品购买链接：" + item_url;
                                     break;
                                 case CollectGoodMode.Mode_Pwd:
-                                    // Expects shop_short in the reply; if it is absent, the
-                                    // indexer throws. string.Replace also throws when
-                                    // CollectGoodPwd is null or empty.
-                                    var shop_short = converinfo.result["shop_short"];
-                                    sendmsg = sendmsg.Replace(collectGoodInfo.CollectGoodPwd, shop_short);
+                                    // With no shop_short in the reply, the pwd is removed and the
+                                    // link line added, as in ConvertLinkBySendOrder.
+                                    // string.Replace throws when CollectGoodPwd is null or empty.
+                                    if (converinfo.result.ContainsKey("shop_short"))
+                                        sendmsg = sendmsg.Replace(collectGoodInfo.CollectGoodPwd, converinfo.result["shop_short"]);
+                                    else
+                                        sendmsg = sendmsg.Replace(collectGoodInfo.CollectGoodPwd, "") + "\r\n物品购买链接：" + item_url;
                                     break;
                                 case CollectGoodMode.Mode_Link:
                                     // If InitMessageContent is empty, the message is just the link
