@@ -42,7 +42,8 @@ namespace SimpleRobot.Model
         }
 
         /// <summary>
-        /// Returns the ProcessorId of the last object the query yields. No objects, or any failure
+        /// Returns the ProcessorId (for Win32_Processor) or else the Caption of the last object the
+        /// query yields. No objects, or any failure
         /// in the query or the read, gives null instead of an exception.
         /// </summary>
         private static string GetHardWareInfo(string item)
@@ -57,10 +58,12 @@ namespace SimpleRobot.Model
             {
                 string mysql = string.Format("select * from {0}", item);
                 // A searcher built from a query string alone uses the default scope, root\cimv2.
-                ManagementObjectSearcher mySearcher = new ManagementObjectSearcher(mysql);
-                foreach (ManagementObject mo in mySearcher.Get())
+                using (ManagementObjectSearcher mySearcher = new ManagementObjectSearcher(mysql))
+                using (ManagementObjectCollection collection = mySearcher.Get())
+                foreach (ManagementObject mo in collection)
                 {
-                    ReturnValue = mo["ProcessorId"].ToString();  //ProcessorId  CPU序列号
+                    ReturnValue = mo[item == "Win32_Processor" ? "ProcessorId" : "Caption"].ToString();  //ProcessorId  CPU序列号
+                    mo.Dispose();
                 }
             }
             catch (Exception)
