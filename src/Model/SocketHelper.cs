@@ -19,6 +19,10 @@ namespace SimpleRobot.Model
         /// </summary>
         private Thread th = null;
         /// <summary>
+        /// 心跳线程
+        /// </summary>
+        private Thread heartTh = null;
+        /// <summary>
         /// 标记参数
         /// </summary>
         int temp = 0;
@@ -123,7 +127,10 @@ namespace SimpleRobot.Model
         /// </summary>
         private void SendHeartPakeage()
         {
-            TaskHelper.ExcuteNewTask(() =>
+            // Only one heartbeat thread is ever created; a retry's new socket is pinged by it.
+            if (heartTh != null)
+                return;
+            heartTh = TaskHelper.ExcuteNewTask(() =>
             {
                 while (true)
                 {
