@@ -1,4 +1,5 @@
 using Hyg.Common.OtherTools;
+using Hyg.Common.OtherTools.Toast;
 using SimpleRobot.Model;
 using SimpleRobot.Model.ApiDataModel;
 using System;
@@ -63,12 +64,12 @@ namespace SimpleRobot.Tests
         [Fact]
         public void LookCollectRecord_WheelAsksOlderPagesOf30_AlsoAfterAnEmptyPage()
         {
-            // With no message loop the pictures' loads hold the service's connections, so each
-            // step first pumps the form's messages.
-            void Pump()
-            {
-                for (int i = 0; i < 25; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-            }
+            // Under Mono a picture's load holds its connection to the service until the form's
+            // thread takes the picture, and this thread runs no message loop.
+            System.Net.ServicePointManager.FindServicePoint(new Uri(CommonCache.OperateUrl)).ConnectionLimit = 100;
+            // A toast's own message loop would take the X events that the window's scrolling waits
+            // for, so no toast thread runs while the toasts' lock is held.
+            lock (typeof(MessageBoxExtend).GetField("locker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
             using (var form = new LookCollectRecord(RequstDataOperate.GetCollectQun()[0]))
             {
                 form.Show();
@@ -76,7 +77,6 @@ namespace SimpleRobot.Tests
                 // The 45 records fill pages 1 and 2 of 30; page 3 is empty and page 4 is still asked.
                 for (int pageno = 2; pageno <= 4; pageno++)
                 {
-                    Pump();
                     // A wheel-up under Mono scrolls one page first, so it ends 60 pixels from the top.
                     panel.VerticalScroll.Value = panel.VerticalScroll.LargeChange + 60;
                     typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120) });
