@@ -33,8 +33,9 @@ namespace SimpleRobot.Model
                 }
                 else
                 {
-                    WebClient mywebclient = new WebClient();
-                    byte[] Bytes = mywebclient.DownloadData(url);
+                    byte[] Bytes;
+                    using (WebClient mywebclient = new WebClient())
+                        Bytes = mywebclient.DownloadData(url);
                     using (MemoryStream ms = new MemoryStream(Bytes))
                     {
                         Image outImg = Image.FromStream(ms);
@@ -175,6 +176,7 @@ namespace SimpleRobot.Model
             g.Dispose();
             MemoryStream ms = new MemoryStream();
             outImage.Save(ms, ImageFormat.Bmp);
+            outImage.Dispose();
             IconInfo iconInfo = new IconInfo();
             iconInfo.Width = (ushort)rect.Width;
             iconInfo.Height = (ushort)rect.Height;
