@@ -261,7 +261,7 @@ namespace SimpleRobot
             PictureBoxSizeMode sizeMode;
             // The ratio test chooses between stretching the picture to fill its box and Zoom,
             // which keeps its proportions.
-            if (pictureBox2.PreferredSize.Width / pictureBox2.PreferredSize.Height <= 1.5 && pictureBox2.PreferredSize.Height / pictureBox2.PreferredSize.Width <= 1.5)
+            if ((float)pictureBox2.PreferredSize.Width / pictureBox2.PreferredSize.Height <= 1.5 && (float)pictureBox2.PreferredSize.Height / pictureBox2.PreferredSize.Width <= 1.5)
             {
                 sizeMode = PictureBoxSizeMode.StretchImage;
             }
@@ -320,6 +320,7 @@ namespace SimpleRobot
             // The text is measured with the form's Font, the same font the label uses, so the size
             // fits the rendered text.
             SizeF se = graphics.MeasureString(message_content, Font);
+            graphics.Dispose();
             getSize(se, ref width, ref height);
             label.Size = new Size(width, height);
             label.TextAlign = ContentAlignment.MiddleLeft;
