@@ -75,7 +75,7 @@ namespace SimpleRobot.Model
                     MessageBoxExtend.ErrorMessage("获取接口地址失败");
                     return isSuccess;
                 }
-                CommonResponse loginResponse = AjaxRequest_Robot.HttpPost(api_url_user_login, string.Format("username={0}&password={1}", username, password), true, null, "");
+                CommonResponse loginResponse = AjaxRequest_Robot.HttpPost(api_url_user_login, string.Format("username={0}&password={1}", HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password)), true, null, "");
                 if (loginResponse.code != 1)
                 {
                     MessageBoxExtend.ErrorMessage(loginResponse.msg);
@@ -182,7 +182,7 @@ namespace SimpleRobot.Model
             bool isSuccess = false;
             try
             {
-                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_good_id, string.Format("plaform_type={0}&content={1}&is_pwd={2}", (int)plaformType, content, ispwd ? 1 : 0), true, null, "");
+                CommonResponse response = AjaxRequest_Robot.HttpPost(api_url_get_good_id, string.Format("plaform_type={0}&content={1}&is_pwd={2}", (int)plaformType, HttpUtility.UrlEncode(content), ispwd ? 1 : 0), true, null, "");
                 if (response.code != 1)
                 {
                     throw new Exception("" + response.msg);
@@ -206,7 +206,7 @@ namespace SimpleRobot.Model
             CommonResponse response = null;
             try
             {
-                response = AjaxRequest_Robot.HttpPost(api_url_get_keywordInfo, string.Format("keyword={0}", keyword), true, null, "");
+                response = AjaxRequest_Robot.HttpPost(api_url_get_keywordInfo, string.Format("keyword={0}", HttpUtility.UrlEncode(keyword)), true, null, "");
             }
             catch (Exception ex)
             {

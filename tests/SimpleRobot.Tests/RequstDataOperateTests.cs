@@ -115,6 +115,8 @@ namespace SimpleRobot.Tests
             string itemid = "";
             Assert.True(RequstDataOperate.ParseTPwd(PlaformType.TaoBao, "快来买 ￥Tb8kQ2aZ￥ 保温杯", ref itemid, true));
             Assert.Equal("612345678901", itemid);
+            Assert.True(RequstDataOperate.ParseTPwd(PlaformType.Jd, "耳机 https://item.jd.example/?from=share&sku=100012345678", ref itemid));
+            Assert.Equal("100012345678", itemid);
 
             Assert.False(RequstDataOperate.ParseTPwd(PlaformType.Jd, "没有商品", ref itemid));
         }
