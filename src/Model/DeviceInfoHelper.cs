@@ -43,8 +43,8 @@ namespace SimpleRobot.Model
 
         /// <summary>
         /// Returns the ProcessorId (for Win32_Processor) or else the Caption of the last object the
-        /// query yields. No objects, or any failure
-        /// in the query or the read, gives null instead of an exception.
+        /// query yields. No objects, or any failure in the query or the read, gives null instead
+        /// of an exception.
         /// </summary>
         private static string GetHardWareInfo(string item)
         {
