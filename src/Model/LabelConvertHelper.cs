@@ -1,5 +1,4 @@
 namespace SimpleRobot.Model {
-    using StringTable = btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9;
     using Hyg.Common;
     using System;
     using System.Collections.Generic;
@@ -19,23 +18,23 @@ namespace SimpleRobot.Model {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static LabelConvertHelper() {
-            QueryCoupon_Content = StringTable.ol99ukmDA(0x1c6a);
-            NoCoupon_Content = StringTable.ol99ukmDA(0x1cec);
-            NoResult_Content = StringTable.ol99ukmDA(0x1d34);
-            KeyWord_Content = StringTable.ol99ukmDA(0x1dda);
+            QueryCoupon_Content = StringTable.GetString(0x1c6a);
+            NoCoupon_Content = StringTable.GetString(0x1cec);
+            NoResult_Content = StringTable.GetString(0x1d34);
+            KeyWord_Content = StringTable.GetString(0x1dda);
             label_DicParam = new Dictionary<string, string>() {
-                { StringTable.ol99ukmDA(0x1e1a), StringTable.ol99ukmDA(0x1e28) },
-                { StringTable.ol99ukmDA(0x1e34), StringTable.ol99ukmDA(0x1e4a) },
-                { StringTable.ol99ukmDA(0x1e56), StringTable.ol99ukmDA(0x1e72) },
-                { StringTable.ol99ukmDA(0x6ba), StringTable.ol99ukmDA(0x1e7e) },
-                { StringTable.ol99ukmDA(0x1e8c), StringTable.ol99ukmDA(0x1ea0) },
-                { StringTable.ol99ukmDA(0x1eac), StringTable.ol99ukmDA(0x1ec2) },
-                { StringTable.ol99ukmDA(0x1ece), StringTable.ol99ukmDA(0x1eea) },
-                { StringTable.ol99ukmDA(0x1ef4), StringTable.ol99ukmDA(0x1f0a) },
-                { StringTable.ol99ukmDA(0x1f16), StringTable.ol99ukmDA(0x1f28) },
-                { StringTable.ol99ukmDA(0x1f32), StringTable.ol99ukmDA(0x1f46) },
-                { StringTable.ol99ukmDA(0x1f52), StringTable.ol99ukmDA(0x1f64) },
-                { StringTable.ol99ukmDA(0x1f6e), StringTable.ol99ukmDA(0x1f78) }
+                { StringTable.GetString(0x1e1a), StringTable.GetString(0x1e28) },
+                { StringTable.GetString(0x1e34), StringTable.GetString(0x1e4a) },
+                { StringTable.GetString(0x1e56), StringTable.GetString(0x1e72) },
+                { StringTable.GetString(0x6ba), StringTable.GetString(0x1e7e) },
+                { StringTable.GetString(0x1e8c), StringTable.GetString(0x1ea0) },
+                { StringTable.GetString(0x1eac), StringTable.GetString(0x1ec2) },
+                { StringTable.GetString(0x1ece), StringTable.GetString(0x1eea) },
+                { StringTable.GetString(0x1ef4), StringTable.GetString(0x1f0a) },
+                { StringTable.GetString(0x1f16), StringTable.GetString(0x1f28) },
+                { StringTable.GetString(0x1f32), StringTable.GetString(0x1f46) },
+                { StringTable.GetString(0x1f52), StringTable.GetString(0x1f64) },
+                { StringTable.GetString(0x1f6e), StringTable.GetString(0x1f78) }
             };
         }
 
@@ -49,9 +48,9 @@ namespace SimpleRobot.Model {
                     string item = paramDic[pair.Key];
                     // Replace is ordinal and case-sensitive and replaces every occurrence. A null
                     // value in paramDic deletes the placeholder.
-                    ArticleContent = ArticleContent.Replace(StringTable.ol99ukmDA(0x1c58) + pair.Value + StringTable.ol99ukmDA(0x1c5e), item);
+                    ArticleContent = ArticleContent.Replace(StringTable.GetString(0x1c58) + pair.Value + StringTable.GetString(0x1c5e), item);
                 } else {
-                    ArticleContent = ArticleContent.Replace(StringTable.ol99ukmDA(0x1c58) + pair.Value + StringTable.ol99ukmDA(0x1c5e), StringTable.ol99ukmDA(0x1c64));
+                    ArticleContent = ArticleContent.Replace(StringTable.GetString(0x1c58) + pair.Value + StringTable.GetString(0x1c5e), StringTable.GetString(0x1c64));
                 }
             }
         }
