@@ -15,17 +15,17 @@ namespace SimpleRobot.Model
     public class SocketHelper
     {
         /// <summary>
-        /// 线程
+        /// 重连线程
         /// </summary>
-        private Thread th = null;
+        private Thread reConnectThread = null;
         /// <summary>
         /// 心跳线程
         /// </summary>
-        private Thread heartTh = null;
+        private Thread heartThread = null;
         /// <summary>
-        /// 标记参数
+        /// 重试次数，0表示链接正常
         /// </summary>
-        int temp = 0;
+        int retryCount = 0;
         /// <summary>
         /// 创建连接服务
         /// </summary>
@@ -48,9 +48,9 @@ namespace SimpleRobot.Model
                 CommonCache.webSocket = ws;
 
                 SendHeartPakeage();
-                // temp goes back to 0 only when the link is alive. Otherwise it stays above 0 and
-                // the retry loop tries again.
-                if (CommonCache.webSocket.IsAlive) { temp = 0; }
+                // retryCount goes back to 0 only when the link is alive. Otherwise it stays above 0
+                // and the retry loop tries again.
+                if (CommonCache.webSocket.IsAlive) { retryCount = 0; }
             }
             catch (Exception ex) { LogHelper_Robot.WriteLog("创建WebSocke链接出错啦", "出错啦：" + ex.Message); }
         }
@@ -63,10 +63,10 @@ namespace SimpleRobot.Model
         {
             // The guard lets only the first close after a live period start a retry round. Closes
             // during retries leave the count alone.
-            if (temp == 0)
+            if (retryCount == 0)
             {
                 // Set before ReConnect so the retry loop sees a non-zero count on its next pass.
-                temp = 1;
+                retryCount = 1;
                 ReConnect();
                 LogHelper_Robot.WriteLog("WebSocket链接失败了", "开始重连");
             }
@@ -76,27 +76,28 @@ namespace SimpleRobot.Model
         /// </summary>
         private void ReConnect()
         {
-            // Only one retry thread is ever created. Later rounds just set temp, and the running
-            // loop picks that up.
-            if (th == null)
+            // Only one retry thread is ever created. Later rounds just set retryCount, and the
+            // running loop picks that up.
+            if (reConnectThread == null)
             {
 
-                th = TaskHelper.ExcuteNewTask(() => {
+                reConnectThread = TaskHelper.ExcuteNewTask(() => {
 
                     while (true)
                     {
-                        if (temp > 0)
+                        if (retryCount > 0)
                         {
-                            LogHelper_Robot.WriteDebugLog("SocketTemp:", "第" + temp + "次重试中。。。。。");
+                            LogHelper_Robot.WriteDebugLog("SocketTemp:", "第" + retryCount + "次重试中。。。。。");
                             RequstDataOperate.GetPersonInfo();//激活个人信息
-                            // The first retry (temp 1) runs at once. From temp 2 on, each attempt
-                            // waits 60 s. While temp is 0, the loop polls every 5 s.
-                            if (temp > 1) { 
+                            // The first retry (retryCount 1) runs at once. From retryCount 2 on,
+                            // each attempt waits 60 s. While retryCount is 0, the loop polls every
+                            // 5 s.
+                            if (retryCount > 1) { 
                                 Thread.Sleep(1000 * 60);
                             }
                             // Incremented before InitSocketService so that a success can reset it
                             // to 0. Incrementing afterwards would undo that reset.
-                            temp++;
+                            retryCount++;
                             InitSocketService();
                         }
                         else { Thread.Sleep(1000 * 5); }
@@ -128,9 +129,9 @@ namespace SimpleRobot.Model
         private void SendHeartPakeage()
         {
             // Only one heartbeat thread is ever created; a retry's new socket is pinged by it.
-            if (heartTh != null)
+            if (heartThread != null)
                 return;
-            heartTh = TaskHelper.ExcuteNewTask(() =>
+            heartThread = TaskHelper.ExcuteNewTask(() =>
             {
                 while (true)
                 {
