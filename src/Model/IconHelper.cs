@@ -67,33 +67,33 @@ namespace SimpleRobot.Model
         /// Saves iSource to outPath and always disposes it, so callers must not use the image
         /// afterwards. Returns false when saving throws.
         /// </summary>
-        public static bool GetPicThumbnail(Image iSource, string outPath, int flag)
+        public static bool GetPicThumbnail(Image iSource, string outPath, int quality)
         {
             ImageFormat tFormat = iSource.RawFormat;
             EncoderParameters ep = new EncoderParameters();
 
             long[] qy = new long[1];
-            qy[0] = flag;
+            qy[0] = quality;
 
             EncoderParameter eParam = new EncoderParameter(Encoder.Quality, qy);
             ep.Param[0] = eParam;
             try
             {
                 ImageCodecInfo[] arrayICI = ImageCodecInfo.GetImageEncoders();
-                ImageCodecInfo jpegICIinfo = null;
+                ImageCodecInfo pngICIinfo = null;
                 // Picks the encoder described as "PNG". If none is found, the image is saved in
                 // its source format, even under a .png name.
                 for (int x = 0; x < arrayICI.Length; x++)
                 {
                     if (arrayICI[x].FormatDescription.Equals("PNG"))
                     {
-                        jpegICIinfo = arrayICI[x];
+                        pngICIinfo = arrayICI[x];
                         break;
                     }
                 }
-                if (jpegICIinfo != null)
+                if (pngICIinfo != null)
                 {
-                    iSource.Save(outPath, jpegICIinfo, ep);
+                    iSource.Save(outPath, pngICIinfo, ep);
                 }
                 else
                 {
@@ -108,7 +108,6 @@ namespace SimpleRobot.Model
             finally
             {
                 iSource.Dispose();
-                iSource.Dispose();
             }
         }
         private static void SaveToIcon(Image pic, Rectangle rect, string PathName)
@@ -117,7 +116,6 @@ namespace SimpleRobot.Model
             {
                 IconInfo iconInfo = creatIconInfo(pic, rect);
                 FileStream fs;
-                byte[] iconData;
                 // Create the new file.
                 fs = new FileStream(PathName, FileMode.Create);
                 // The 6-byte file header holds reserved 0, type 1 for an icon, and an image count
