@@ -18,7 +18,6 @@ namespace SimpleRobot
     {
         CollectQunEntity collectQunEntity;
         private int pageNo;
-        PanelEx panelEx;
         bool loadFinsih;
         List<CollectGoodsDetailEntity> CollectGoodsDetailList;
         private IContainer components;
@@ -31,7 +30,6 @@ namespace SimpleRobot
         {
             collectQunEntity = null;
             pageNo = 1;
-            panelEx = null;
             loadFinsih = true;
             CollectGoodsDetailList = new List<CollectGoodsDetailEntity>();
             components = null;
@@ -171,7 +169,7 @@ namespace SimpleRobot
                         // VerticalScroll.Value out of range throws.
                         if (value > panel1.VerticalScroll.Minimum && panel1.VerticalScroll.Maximum > value)
                         {
-                            panel1.VerticalScroll.Value = top - 50;
+                            panel1.VerticalScroll.Value = value;
                         }
                     }
                 }
@@ -184,13 +182,13 @@ namespace SimpleRobot
         private PanelEx CreateLabelTemplate(CollectGoodsDetailEntity collectGoodsDetailEntity, int marginTop)
         {
             PanelEx panelex = new PanelEx();
-            panelex.Width = (Width - 30);
+            panelex.Width = Width - 30;
             panelex.BorderColor = Color.White;
-            panelex.Top = (marginTop);
-            panelex.Font = (Font);
+            panelex.Top = marginTop;
+            panelex.Font = Font;
             panelex.Margin = new Padding(0);
             PictureBox pictureBox = new PictureBox();
-            pictureBox.ImageLocation = (CommonCache.softInfoEntity.logo);
+            pictureBox.ImageLocation = CommonCache.softInfoEntity.logo;
             pictureBox.Location = new Point(8, 5);
             pictureBox.Size = new Size(30, 30);
             pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -216,7 +214,7 @@ namespace SimpleRobot
             panelex.Controls.Add(label);
             // The text label starts at y 24 and the panel adds 30, leaving 6 pixels below it. For
             // example, a label 38 high gives a panel 68 high.
-            panelex.Height = (label3.Height + 30);
+            panelex.Height = label3.Height + 30;
             // Tag holds the control whose content Copy_label_Click copies: a Label for text, or a
             // PictureBox for images.
             label2.Tag = label3;
@@ -229,13 +227,13 @@ namespace SimpleRobot
         private PanelEx CreateImageTemplate(CollectGoodsDetailEntity collectGoodsDetailEntity, int marginTop)
         {
             PanelEx panelex = new PanelEx();
-            panelex.Width = (Width - 30);
+            panelex.Width = Width - 30;
             panelex.BorderColor = Color.White;
             panelex.Location = new Point(0, marginTop);
-            panelex.Font = (Font);
+            panelex.Font = Font;
             panelex.Margin = new Padding(0);
             PictureBox pictureBox = new PictureBox();
-            pictureBox.ImageLocation = (CommonCache.softInfoEntity.logo);
+            pictureBox.ImageLocation = CommonCache.softInfoEntity.logo;
             pictureBox.Location = new Point(8, 5);
             pictureBox.Size = new Size(30, 30);
             pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -348,10 +346,10 @@ namespace SimpleRobot
             else
             {
                 width = 300;
-                height = Convert.ToInt32(se.Height + (Math.Floor((double)(se.Width / 300f)) + 1.0) * 17.0) + 10;
+                height = Convert.ToInt32(se.Height + (Math.Floor(se.Width / 300f) + 1.0) * 17.0) + 10;
             }
             // The extra 20 is added to the width in both branches.
-            width = (width + 20);
+            width = width + 20;
         }
 
         private void toolStripButton1_Click(object sender, EventArgs e)
