@@ -49,7 +49,7 @@ namespace SimpleRobot
                 CollectQunEntity collectQunEntity = ManageCenter.Instance.collectQunList[i - 1];
                 // Integer division gives four cards per row. For example, the ninth group (index
                 // 8) lands on row 2, column 0.
-                int rowIndex = int.Parse(((i - 1) / maxColumn).ToString());
+                int rowIndex = (i - 1) / maxColumn;
                 int columnIndex = (i - 1) % maxColumn;
 
                 PanelEx panelEx = new PanelEx();
@@ -129,7 +129,7 @@ namespace SimpleRobot
                 look_record.AutoSize = true;
                 look_record.ForeColor = Color.Tomato;
                 look_record.Location = new Point(108, 49);
-                look_record.Name = "set_send_qun" + collectQunEntity.id;
+                look_record.Name = "look_record" + collectQunEntity.id;
                 look_record.Size = new Size(90, 12);
                 look_record.TabIndex = 1;
                 look_record.Text = "查看采集记录";
