@@ -333,7 +333,7 @@ namespace SimpleRobot.Model
         {
             try
             {
-                AjaxRequest_Robot.HttpPost(api_url_get_send_qun_by_collect_qun_id, "collect_group_id=" + CollectQunID + "", true, null, "");
+                AjaxRequest_Robot.HttpPost(api_url_get_send_qun_by_collect_qun_id, "collect_group_id=" + CollectQunID, true, null, "");
             }
             catch (Exception ex)
             {
